@@ -3,6 +3,12 @@ using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.UI;
 using UnityEngine.SceneManagement;
 
+public enum CutsceneType
+{
+    CUTSCENE_AUTOPILOT,
+    CUTSCENE_PLAYER_DEATH
+}
+
 public class GameManagerScript : MonoBehaviour
 { 
     private GameObject player;

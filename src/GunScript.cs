@@ -1,9 +1,4 @@
 using UnityEngine;
-public enum SightType
-{
-    SIGHT_TRACKER,
-    SIGHT_RETICLE
-}
 public class GunScript : MonoBehaviour
 {
 

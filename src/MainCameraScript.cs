@@ -1,6 +1,17 @@
 using Unity.Collections.LowLevel.Unsafe;
 using UnityEngine;
 
+public enum CameraEnum
+{
+    CAMERA_FRONT,
+    CAMERA_LEFT,
+    CAMERA_RIGHT,
+    CAMERA_REAR,
+    CAMERA_CHASE,
+    CAMERA_DEATH,
+    CAMERA_AUTOPILOT
+}
+
 public class MainCameraScript : MonoBehaviour
 {
     private CameraEnum cameraenum;

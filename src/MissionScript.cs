@@ -1,6 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+public struct NextNavInfo
+{
+    public string navname;
+    public Vector3 navposition;
+}
+
 public class MissionScript : MonoBehaviour
 {
 

@@ -1,5 +1,9 @@
 using UnityEngine;
 
+public enum ObjectiveStatus
+{
+}
+
 public struct ObjectiveDisplay
 {
     public string name;

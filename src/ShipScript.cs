@@ -21,6 +21,16 @@ public enum SightType
     SIGHT_NORMAL,
     SIGHT_ZOOM,
     SIGHT_FAR,
+    SIGHT_TRACKER,
+    SIGHT_RETICLE,
+    SIGHT_CHARGING,
+    SIGHT_AMMO_BASED,
+}
+
+public enum ShipGoalState
+{
+    SHIPGOAL_ATTACK,
+    SHIPGOAL_FORMWING,
 }
 
 public struct WeaponDisplayInfo
@@ -38,16 +48,6 @@ public struct TargetComponentDisplayInfo
     public string name;
     public float healthpercent;
     public GameObject component;
-}
-
-public struct ShipHealthPercentages
-{
-    public float armorfront;
-    public float armorrear;
-    public float armorleft;
-    public float armorright;
-    public float shieldfront;
-    public float shieldrear;
 }
 
 public class ShipScript : MonoBehaviour

@@ -1,5 +1,12 @@
 using UnityEngine;
 
+[System.Serializable]
+public class Formation
+{
+    // offset of each wing slot from the leader: x right, y up, z forward
+    public Vector3[] positions;
+}
+
 public class WingScript : MonoBehaviour
 {
     public Formation formation;

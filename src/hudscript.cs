@@ -577,7 +577,7 @@ public class hudscript : MonoBehaviour
             ShipScript st = target.GetComponent<ShipScript>();
             Image sti = targetrectimageborder.GetComponent<Image>();
             Color bracketcolor = Color.white;
-            if (st.alignment == Alignment.ALIGN_PLAYER)
+            if (st.alignment == Alignment.ALIGN_FRIENDLY)
             {
                 if(st.isCapShip)
                 {
@@ -682,7 +682,7 @@ public class hudscript : MonoBehaviour
         {
             videoobackground.GetComponent<RawImage>().color = Color.red;
         }
-        else if (commline.alignment == Alignment.ALIGN_PLAYER)
+        else if (commline.alignment == Alignment.ALIGN_FRIENDLY)
         {
             videoobackground.GetComponent<RawImage>().color = Color.blue;
         }
@@ -725,7 +725,7 @@ public class hudscript : MonoBehaviour
 
                 string wing_comm_menu_text_text = "<color=#00FF00>Alpha Wing:\n2)</color>\t";
 
-                if (wing_comm_option == WingCommOption.FORM_UP)
+                if (wing_comm_option == WingCommOption.BREAK_AND_ATTACK)
                 {
                     wing_comm_menu_text_text += "<color=#0000FF>Break and attack</color>\n";
                 }
