@@ -661,8 +661,18 @@ public class hudscript : MonoBehaviour
         }
         else
         {
-            damagetext.text = "Damage Report\nShields\nEngine\nAfterburner\netc";
+            ShipHealthPercentages health = targetship.getShipHealthPercentages();
+            damagetext.text = "Damage Report\nShields front " + percent(health.shieldfront) + " rear " + percent(health.shieldrear) +
+                "\nEngine " + percent(targetship.getCorePercentage()) +
+                "\nAfterburner " + percent(targetship.getAfterburnerPercentage()) +
+                "\nArmor front " + percent(health.armorfront) + " rear " + percent(health.armorrear) +
+                " left " + percent(health.armorleft) + " right " + percent(health.armorright);
         }
+    }
+
+    static string percent(float fraction)
+    {
+        return Mathf.RoundToInt(fraction * 100.0f).ToString();
     }
 
     void updateComms()
