@@ -75,14 +75,14 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         bool playing;
-        float started;
+        float playstart;
 
-        public bool isPlaying => playing && clip != null && (loop || Time.unscaledTime - started < clip.length);
+        public bool isPlaying => playing && clip != null && (loop || Time.unscaledTime - playstart < clip.length);
 
         public void Play()
         {
             playing = true;
-            started = Time.unscaledTime;
+            playstart = Time.unscaledTime;
         }
 
         public void Stop() => playing = false;

@@ -1,0 +1,82 @@
+// One short test for each job of MissionDemo1 (shared/JOBS.md, 1 to 14).
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MissionJobsTests : SceneTest
+{
+    public MissionJobsTests() : base("MissionDemo1")
+    {
+    }
+
+    [Fact]
+    public void flightChangesVelocitiesTurnsTheShipAndDrainsTheAfterburner()
+    {
+        press("Throttle", 1f);
+        wait(0.5f);
+        release("Throttle");
+        wait(1);
+        Assert.Equal("Set: 250", text("speedsettext"));
+        Assert.Equal("Vel: 250", text("speedacttualtext"));
+        Assert.Equal(0.5f, named("thruster").GetComponent<ThrusterScript>().thurst_percentage);
+
+        press("Steer", new Vector2(1, 0));
+        press("Roll", 1f);
+        wait(0.5f);
+        Assert.True(player.transform.forward.x > 0.2f);
+        Assert.True(Mathf.Abs(player.transform.up.x) > 0.2f);
+
+        press("Afterburner");
+        wait(1);
+        Assert.Equal("Set: 500", text("speedsettext"));
+        Assert.True(named("afterburnergaugeimg").GetComponent<Image>().fillAmount < 1);
+        release("Afterburner");
+        tap("BrakeZero");
+        wait(1);
+        Assert.Equal("Set: 0", text("speedsettext"));
+    }
+
+    // An enemy brought to a stop in front of the player, where the player's guns reach it.
+    static ShipScript enemyAhead(float distance)
+    {
+        ShipScript enemy = ship("Red 1");
+        enemy.ai_enabled = false;
+        enemy.onThrottleEvent(-1);
+        wait(1);
+        enemy.transform.position = new Vector3(0, 0, distance);
+        enemy.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        return enemy;
+    }
+
+    [Fact]
+    public void gunsFireFromTheSelectedMountsAndBoltsDamageWhatTheyHit()
+    {
+        ShipScript enemy = enemyAhead(30);
+        tap("Fire");
+        Assert.Equal(2, count("LaserBolt(Clone)"));
+        Assert.True(player.getEnergyPercent() < 1);
+        tap("Fire");
+        Assert.Equal(2, count("LaserBolt(Clone)"));
+        wait(0.5f);
+        Assert.Equal(0, count("LaserBolt(Clone)"));
+        Assert.True(enemy.getShipHealthPercentages().shieldfront < 1);
+
+        tap("NextGun");
+        Assert.Equal("Mass Driver\n Ammo: 40", text("guntext"));
+        Assert.Equal("Mass Driver icon", named("GunImage").GetComponent<Image>().sprite.name);
+        Assert.Equal("ammo sight", named("crosshair").GetComponent<Image>().sprite.name);
+        tap("Fire");
+        Assert.Equal("Mass Driver\n Ammo: 39", text("guntext"));
+        tap("FullGun");
+        Assert.Equal("Full Guns", text("guntext"));
+        Assert.Equal("full guns sight", named("crosshair").GetComponent<Image>().sprite.name);
+        enemy.transform.position = new Vector3(0, 0, 500);
+        wait(2);
+        tap("Fire");
+        Assert.Equal(2, count("LaserBolt(Clone)"));
+        Assert.Equal(1, count("MassDriverBolt(Clone)"));
+        wait(2);
+        Assert.Equal(0, count("LaserBolt(Clone)") + count("MassDriverBolt(Clone)"));
+    }
+}
