@@ -217,6 +217,7 @@ public class MissileScript : MonoBehaviour
     void ai_setDesiredVelocityVector(Vector3 desiredvelocityvec)
     {
         Debug.DrawLine(this.transform.position, this.transform.position + desiredvelocityvec, Color.green);
+        desiredvelocityvec.Normalize();
 
         // Determine the yaw that must be applid.
         Vector3 project_onto_yaw_plane = desiredvelocityvec - (this.transform.up * Vector3.Dot(desiredvelocityvec,this.transform.up));
