@@ -42,7 +42,10 @@ public class MissionJobsTests : SceneTest
     {
         ShipScript enemy = ship("Red 1");
         enemy.ai_enabled = false;
+        enemy.setAfterBurner(false);
         enemy.onThrottleEvent(-1);
+        enemy.onSteerEvent(Vector2.zero);
+        enemy.onRollEvent(0);
         wait(1);
         enemy.transform.position = new Vector3(0, 0, distance);
         enemy.GetComponent<Rigidbody>().velocity = Vector3.zero;
@@ -78,5 +81,71 @@ public class MissionJobsTests : SceneTest
         Assert.Equal(1, count("MassDriverBolt(Clone)"));
         wait(2);
         Assert.Equal(0, count("LaserBolt(Clone)") + count("MassDriverBolt(Clone)"));
+    }
+
+    static void targetShip(string pilot)
+    {
+        while (player.getTarget() == null || player.getTarget().GetComponent<ShipScript>().pilot != pilot)
+        {
+            tap("NextTarget");
+        }
+    }
+
+    static AudioSource lockAudio => player.GetComponents<AudioSource>()[1];
+
+    [Fact]
+    public void aSeekingMissileLocksFiresWhenLockedAndHomesOnTheTarget()
+    {
+        ShipScript enemy = enemyAhead(100);
+        targetShip("Red 1");
+        Assert.Equal("locking", lockAudio.clip.name);
+        Assert.True(named("missilereticletopimg").activeSelf);
+        tap("FireMissile");
+        Assert.Equal(0, count("Heat Seeker(Clone)"));
+        wait(2.1f);
+        Assert.Equal("locked", lockAudio.clip.name);
+        tap("FireMissile");
+        Assert.Equal(1, count("Heat Seeker(Clone)"));
+        Assert.Equal("Heat Seeker\n Ammo: 1", text("missiletext"));
+        Assert.True(enemy.isSomeoneLockedOnMe());
+        wait(3);
+        Assert.Equal(0, count("Heat Seeker(Clone)"));
+        Assert.Equal(1, count("Explosion(Clone)"));
+        Assert.False(enemy.isSomeoneLockedOnMe());
+        Assert.True(enemy.getShipHealthPercentages().shieldfront < 0.5f);
+
+        enemy.setShipGoal(ShipGoalState.SHIPGOAL_ATTACK, player.gameObject);
+        wait(2.1f);
+        enemy.onFireMissileEvent();
+        wait(0.1f);
+        Assert.True(named("leftlockimage").activeSelf);
+        Assert.True(named("rightlockimage").activeSelf);
+
+        tap("NextMissile");
+        Assert.Equal("Dumbfire\n Ammo: 4", text("missiletext"));
+        tap("FireMissile");
+        Assert.Equal(1, count("Dumbfire(Clone)"));
+    }
+
+    [Fact]
+    public void decoysAreDroppedUntilNoneAreLeftSpoofAMissileAndExpire()
+    {
+        UnityEngine.Random.InitState(2);
+        ShipScript enemy = enemyAhead(30);
+        tap("Decoy");
+        Assert.Equal("Decoys: 2", text("decoytext"));
+        Assert.Equal(1, count("Decoy(Clone)"));
+        enemy.setShipGoal(ShipGoalState.SHIPGOAL_ATTACK, player.gameObject);
+        wait(2.1f);
+        enemy.onFireMissileEvent();
+        Assert.Equal(1, count("Heat Seeker(Clone)"));
+        Assert.False(player.isSomeoneLockedOnMe());
+        tap("Decoy");
+        tap("Decoy");
+        tap("Decoy");
+        Assert.Equal("Decoys: 0", text("decoytext"));
+        Assert.Equal(3, count("Decoy(Clone)"));
+        wait(5);
+        Assert.Equal(0, count("Decoy(Clone)"));
     }
 }
