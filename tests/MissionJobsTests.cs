@@ -83,13 +83,32 @@ public class MissionJobsTests : SceneTest
         Assert.Equal(0, count("LaserBolt(Clone)") + count("MassDriverBolt(Clone)"));
     }
 
-    static void targetShip(string pilot)
+    static void targetShip(string name)
     {
-        while (player.getTarget() == null || player.getTarget().GetComponent<ShipScript>().pilot != pilot)
+        for (int i = 0; i < 10 && (player.getTarget() == null || player.getTarget().GetComponent<ShipScript>().getPilotOrShipName() != name); i++)
         {
             tap("NextTarget");
         }
+        Assert.Equal(name, player.getTarget().GetComponent<ShipScript>().getPilotOrShipName());
     }
+
+    static void debugKill(string name)
+    {
+        targetShip(name);
+        tap("DebugKill");
+    }
+
+    // Kills the enemies of nav 1's two waves, then flies the autopilot to nav 2.
+    static void clearNav1AndAutopilot()
+    {
+        debugKill("Red 1");
+        debugKill("Red 2");
+        debugKill("Red 3");
+        Player.press("Autopilot", 1f);
+        wait(5.1f);
+    }
+
+    static MissionScript mission => GameObject.FindGameObjectWithTag("Mission").GetComponent<MissionScript>();
 
     static AudioSource lockAudio => player.GetComponents<AudioSource>()[1];
 
@@ -147,5 +166,62 @@ public class MissionJobsTests : SceneTest
         Assert.Equal(3, count("Decoy(Clone)"));
         wait(5);
         Assert.Equal(0, count("Decoy(Clone)"));
+    }
+
+    [Fact]
+    public void targetingCyclesShipsAndACapshipsComponentsWithTheHudAndTargetCameraFollowing()
+    {
+        tap("NextTarget");
+        Assert.EndsWith("Spirit : Arrow", text("targettext"));
+        tap("NextTarget");
+        Assert.EndsWith("Red 1 : Dralthi", text("targettext"));
+        Assert.True(named("targetshippanel").activeSelf);
+        Assert.Equal(5, named("targetlines").GetComponent<UnityEngine.UI.Extensions.UILineRenderer>().Points.Length);
+        Transform camera = named("Target Camera").transform;
+        Vector3 tocamera = (ship("Red 1").transform.position - camera.position).normalized;
+        Assert.True(Vector3.Dot(camera.forward, tocamera) > 0.99f);
+
+        clearNav1AndAutopilot();
+        targetShip("Fralthi");
+        Assert.EndsWith("Sub: <color=#1ADB66>Component_reactor </color>", text("targettext"));
+        tap("NextTargetComponent");
+        Assert.EndsWith("Sub: <color=#1ADB66>Component_engine </color>", text("targettext"));
+        Assert.Equal(5, named("componentlines").GetComponent<UnityEngine.UI.Extensions.UILineRenderer>().Points.Length);
+    }
+
+    [Fact]
+    public void wavesAndNavsCompleteTheAutopilotMovesTheWingAndTheMissionEndsByLanding()
+    {
+        tap("NextNav");
+        Assert.Contains("Nav 1", text("nextnavtext"));
+        tap("NextNav");
+        Assert.Contains("Nav 2", text("nextnavtext"));
+        Player.press("Autopilot", 1f);
+        Assert.True(named("HUD").activeSelf);
+        Assert.False(named("autopilotimage").activeSelf);
+
+        debugKill("Red 1");
+        wait(0.1f);
+        Assert.NotNull(ship("Red 2"));
+        debugKill("Red 2");
+        debugKill("Red 3");
+        Assert.True(named("autopilotimage").activeSelf);
+        Player.press("Autopilot", 1f);
+        Assert.False(named("HUD").activeSelf);
+        wait(5.1f);
+        Assert.True(named("HUD").activeSelf);
+        Assert.True(Vector3.Distance(new Vector3(0, 0, 3000), player.transform.position) < 10);
+        Assert.True(Vector3.Distance(ship("Spirit").transform.position, player.transform.position) < 30);
+        Assert.False(mission.isComplete());
+
+        debugKill("Fralthi");
+        wait(0.1f);
+        Assert.True(mission.isComplete());
+        tap("NextNav");
+        Player.press("Autopilot", 1f);
+        wait(5.1f);
+        player.transform.position = named("landing zone").transform.position;
+        wait(0.1f);
+        Assert.Equal("LandingCutscene", EngineHost.scenename);
     }
 }
