@@ -224,4 +224,64 @@ public class MissionJobsTests : SceneTest
         wait(0.1f);
         Assert.Equal("LandingCutscene", EngineHost.scenename);
     }
+
+    [Fact]
+    public void damageRegeneratesSparksKillsAndTheEjectedPlayerDies()
+    {
+        Vector3 front = player.transform.position + player.transform.forward * 4;
+        player.applydamange(front, 20, null);
+        float shield = player.getShipHealthPercentages().shieldfront;
+        wait(1);
+        Assert.True(player.getShipHealthPercentages().shieldfront > shield);
+        Assert.False(named("sparks_heavy").activeSelf);
+        player.applydamange(front, 50, null);
+        player.applydamange(front, 50, null);
+        wait(0.1f);
+        Assert.True(named("sparks_heavy").activeSelf);
+        Assert.True(named("ejectimage").activeSelf);
+
+        debugKill("Red 1");
+        wait(0.1f);
+        Assert.Equal(1, count("Explosion(Clone)"));
+        Assert.Equal(2, count("Dralthi"));
+        ShipScript red2 = ship("Red 2");
+        red2.applydamange(red2.transform.position, 999, player.gameObject);
+        wait(0.1f);
+        Assert.Equal("kill music", named("Music Manager").GetComponent<AudioSource>().clip.name);
+        Assert.Equal("<color=#00FF00>[Red 2] I'm hit, I'm going down!</color>", text("commstext"));
+
+        press("Eject");
+        Assert.Equal(1, count("EjectPod(Clone)"));
+        Assert.Equal(1, count("Arrow"));
+        Assert.False(named("HUD").activeSelf);
+        Vector3 deathview = Camera.main.transform.position;
+        wait(14);
+        Assert.Equal(deathview, Camera.main.transform.position);
+        wait(1.1f);
+        Assert.Equal("GameFlowScene", EngineHost.scenename);
+    }
+
+    [Fact]
+    public void friendlyFireWarnsAt60AndMakesThePlayerATraitorAt200()
+    {
+        clearNav1AndAutopilot();
+        ShipScript spirit = ship("Spirit");
+        Vector3[] sides = { Vector3.forward, Vector3.right, -Vector3.forward, -Vector3.right };
+        for (int i = 0; i < 6; i++)
+        {
+            spirit.applydamange(spirit.transform.position + sides[i % 4] * 4, 10, player.gameObject);
+        }
+        wait(0.1f);
+        Assert.Equal("<color=#00FF00>[Spirit] Watch your fire!</color>", text("commstext"));
+        for (int i = 6; i < 20; i++)
+        {
+            spirit.applydamange(spirit.transform.position + sides[i % 4] * 4, 10, player.gameObject);
+        }
+        Assert.Equal(Alignment.ALIGN_ENEMY, spirit.alignment);
+        wait(3.1f);
+        Assert.Equal("<color=#00FF00>[Spirit] Traitor! Open fire!</color>", text("commstext"));
+        debugKill("Fralthi");
+        wait(0.1f);
+        Assert.False(mission.isComplete());
+    }
 }
