@@ -284,4 +284,176 @@ public class MissionJobsTests : SceneTest
         wait(0.1f);
         Assert.False(mission.isComplete());
     }
+
+    [Fact]
+    public void commsMenuSendsLinesInTurnAndOrdersTheWingmen()
+    {
+        tap("CommsShow");
+        Assert.Equal("", text("commsmenutext"));
+        targetShip("Red 1");
+        Assert.Contains("1)</color>\t<color=#FF0000>Taunt", text("commsmenutext"));
+        Assert.Contains("2)</color>\t<color=#0000FF>Break and attack", text("commsmenutext"));
+        tap("1Pressed");
+        Assert.Equal("", text("commsmenutext"));
+        Assert.Equal("<color=#00FF00>[Maniac] You fly like a rock!</color>", text("commstext"));
+        wait(3);
+        Assert.Equal("<color=#00FF00>[Red 1] You fly like a rock!</color>", text("commstext"));
+        wait(3);
+        Assert.Equal("", text("commstext"));
+
+        tap("CommsShow");
+        tap("2Pressed");
+        Assert.Equal("<color=#00FF00>[Maniac] Break and attack!</color>", text("commstext"));
+        tap("CommsShow");
+        Assert.Contains("2)</color>\t<color=#0000FF>Form on my wing", text("commsmenutext"));
+        tap("3Pressed");
+        wait(0.1f);
+        Assert.Equal(ship("Red 1").gameObject, ship("Spirit").getTarget());
+        wait(3);
+        Assert.Equal("<color=#00FF00>[Spirit] Roger that.</color>", text("commstext"));
+    }
+
+    [Fact]
+    public void aiShipsHoldFormationCloseInFireMissilesDropDecoysAndSteerAway()
+    {
+        System.IO.TextWriter output = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        ShipScript red1 = ship("Red 1");
+        float distance = Vector3.Distance(red1.transform.position, player.transform.position);
+        press("Throttle", 1f);
+        wait(0.5f);
+        release("Throttle");
+        wait(1.5f);
+        Assert.Equal(player.gameObject, red1.getTarget());
+        Assert.True(Vector3.Distance(red1.transform.position, player.transform.position) < distance - 100);
+        Vector3 slot = player.transform.position - player.transform.right * 20 - player.transform.forward * 10;
+        Assert.True(Vector3.Distance(ship("Spirit").transform.position, slot) < 30);
+
+        targetShip("Red 1");
+        wait(2.1f);
+        tap("FireMissile");
+        wait(0.1f);
+        Assert.Equal(2, red1.getNumDecoysRemaining());
+        wait(3);
+        Assert.True(player.getShipHealthPercentages().shieldfront < 1);
+        System.Console.SetOut(output);
+        Assert.Contains("[Red 1] collsion with Arrow", log.ToString());
+        wait(31 - Time.time);
+        Assert.Equal(1, red1.transform.Find("Heat Seeker mount").GetComponent<MountScript>().ammo_remaining);
+    }
+
+    static Transform mainCamera => Camera.main.transform;
+
+    [Fact]
+    public void camerasSwitchViewsWithTheHudAndCockpitOnlyInFront()
+    {
+        GameObject cockpitmesh = named("cockpitmesh");
+        Assert.Equal(named("cockpit").transform.position, mainCamera.position);
+        Assert.True(cockpitmesh.activeSelf);
+        tap("LeftCamera");
+        Assert.True(-Vector3.right == mainCamera.forward);
+        Assert.False(named("HUD").activeSelf);
+        Assert.False(cockpitmesh.activeSelf);
+        tap("RightCamera");
+        Assert.True(Vector3.right == mainCamera.forward);
+        tap("RearCamera");
+        Assert.True(-Vector3.forward == mainCamera.forward);
+        tap("ChaseCamera");
+        Assert.True(mainCamera.position.z < -10 && mainCamera.position.y > 1);
+        tap("AutopilotCamera");
+        Assert.True(Vector3.Dot(mainCamera.forward, (player.transform.position - mainCamera.position).normalized) > 0.99f);
+        Assert.Equal(mainCamera.rotation, named("Background Camera").transform.rotation);
+        tap("FrontCamera");
+        Assert.True(named("HUD").activeSelf);
+        Assert.True(cockpitmesh.activeSelf);
+        Assert.True(Vector3.forward == mainCamera.forward);
+    }
+
+    [Fact]
+    public void hudShowsGaugesWeaponsRadarPanelsAndTheDamageReport()
+    {
+        wait(2);
+        Assert.Equal("Time: 00:00:02", text("timertext"));
+        Assert.Equal("Laser icon", named("GunImage").GetComponent<Image>().sprite.name);
+        Assert.Equal("Heat Seeker icon", named("MissileImage").GetComponent<Image>().sprite.name);
+        Assert.Equal("Decoys: 3", text("decoytext"));
+        Assert.Contains("Nav 2", text("nextnavtext"));
+        Image[] pips = EngineHost.sceneObjects().Where(o => o.name == "pip(Clone)" && o.activeSelf).Select(o => o.GetComponent<Image>()).ToArray();
+        Assert.Equal(3, pips.Length);
+        Assert.Contains(pips, p => p.color.Equals(Color.red));
+        Assert.Contains(pips, p => p.color.Equals(Color.blue));
+        Assert.Contains(pips, p => p.color.Equals(new Color(0, 179 / 255f, 1)));
+        targetShip("Red 1");
+        Assert.Single(pips, p => p.transform.localScale.x == 1.2f);
+        Assert.Equal(Color.red, pips.Single(p => p.transform.localScale.x == 1.2f).color);
+
+        tap("DamageReportShow");
+        Assert.Equal("Damage Report\nShields front 100 rear 100\nEngine 100\nAfterburner 100\nArmor front 100 rear 100 left 100 right 100", text("damagetext"));
+        Vector3 left = player.transform.position - player.transform.right * 4;
+        player.applydamange(left, 50, null);
+        player.applydamange(left, 50, null);
+        wait(0.02f);
+        Assert.Equal("Damage Report\nShields front 100 rear 0\nEngine 17\nAfterburner 100\nArmor front 100 rear 100 left 0 right 100", text("damagetext"));
+        Assert.Equal(0, named("playershippanel").transform.Find("armorleft").GetComponent<Image>().fillAmount);
+        Assert.Equal(Color.red, named("playershippanel").transform.Find("shipimage").GetComponent<Image>().color);
+        Assert.Equal(1, named("targetshippanel").transform.Find("armorleft").GetComponent<Image>().fillAmount);
+        tap("DamageReportShow");
+        Assert.Equal("", text("damagetext"));
+    }
+
+    [Fact]
+    public void musicFollowsKillsDeathsAndTheMission()
+    {
+        AudioSource music = named("Music Manager").GetComponent<AudioSource>();
+        Assert.Equal("combat music", music.clip.name);
+        debugKill("Spirit");
+        Assert.Equal("friendly died music", music.clip.name);
+        wait(5);
+        Assert.Equal("combat music", music.clip.name);
+        ShipScript red1 = ship("Red 1");
+        red1.applydamange(red1.transform.position, 999, player.gameObject);
+        wait(0.1f);
+        Assert.Equal("kill music", music.clip.name);
+        debugKill("Red 2");
+        debugKill("Red 3");
+        wait(4);
+        Assert.Equal("no enemies music", music.clip.name);
+        Player.press("Autopilot", 1f);
+        wait(5.1f);
+        debugKill("Fralthi");
+        wait(20);
+        Assert.Equal("mission complete music", music.clip.name);
+        press("Eject");
+        Assert.Equal("death music", music.clip.name);
+    }
+
+    [Fact]
+    public void inGameMenuPausesAndItsButtonsWork()
+    {
+        GameObject menu = named("InGameMenu");
+        Assert.False(menu.activeSelf);
+        tap("InGameMenu");
+        Assert.True(menu.activeSelf);
+        float paused = Time.time;
+        wait(1);
+        Assert.Equal(paused, Time.time);
+        click("InGameMenu", "onShowKeysButtonClick");
+        Assert.True(named("KeysMenu").activeSelf);
+        click("KeysMenu", "onReturnButtonClick");
+        Assert.False(named("KeysMenu").activeSelf);
+        click("InGameMenu", "onShowObjectivesButtonClick");
+        Assert.True(named("ObjectivesMenu").activeSelf);
+        tap("InGameMenu");
+        Assert.False(menu.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+        tap("InGameMenu");
+        click("InGameMenu", "onReturnButtonClick");
+        Assert.False(menu.activeSelf);
+        wait(1);
+        Assert.True(Time.time > paused + 0.9f);
+        tap("InGameMenu");
+        click("InGameMenu", "onQuitButtonClick");
+        Assert.True(EngineHost.quitrequested);
+    }
 }
