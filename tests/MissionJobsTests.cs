@@ -37,21 +37,6 @@ public class MissionJobsTests : SceneTest
         Assert.Equal("Set: 0", text("speedsettext"));
     }
 
-    // An enemy brought to a stop in front of the player, where the player's guns reach it.
-    static ShipScript enemyAhead(float distance)
-    {
-        ShipScript enemy = ship("Red 1");
-        enemy.ai_enabled = false;
-        enemy.setAfterBurner(false);
-        enemy.onThrottleEvent(-1);
-        enemy.onSteerEvent(Vector2.zero);
-        enemy.onRollEvent(0);
-        wait(1);
-        enemy.transform.position = new Vector3(0, 0, distance);
-        enemy.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        return enemy;
-    }
-
     [Fact]
     public void gunsFireFromTheSelectedMountsAndBoltsDamageWhatTheyHit()
     {
@@ -82,33 +67,6 @@ public class MissionJobsTests : SceneTest
         wait(2);
         Assert.Equal(0, count("LaserBolt(Clone)") + count("MassDriverBolt(Clone)"));
     }
-
-    static void targetShip(string name)
-    {
-        for (int i = 0; i < 10 && (player.getTarget() == null || player.getTarget().GetComponent<ShipScript>().getPilotOrShipName() != name); i++)
-        {
-            tap("NextTarget");
-        }
-        Assert.Equal(name, player.getTarget().GetComponent<ShipScript>().getPilotOrShipName());
-    }
-
-    static void debugKill(string name)
-    {
-        targetShip(name);
-        tap("DebugKill");
-    }
-
-    // Kills the enemies of nav 1's two waves, then flies the autopilot to nav 2.
-    static void clearNav1AndAutopilot()
-    {
-        debugKill("Red 1");
-        debugKill("Red 2");
-        debugKill("Red 3");
-        Player.press("Autopilot", 1f);
-        wait(5.1f);
-    }
-
-    static MissionScript mission => GameObject.FindGameObjectWithTag("Mission").GetComponent<MissionScript>();
 
     static AudioSource lockAudio => player.GetComponents<AudioSource>()[1];
 
@@ -339,7 +297,7 @@ public class MissionJobsTests : SceneTest
         Assert.True(player.getShipHealthPercentages().shieldfront < 1);
         System.Console.SetOut(output);
         Assert.Contains("[Red 1] collsion with Arrow", log.ToString());
-        wait(31 - Time.time);
+        wait(31 - Time.timeSinceLevelLoad);
         Assert.Equal(1, red1.transform.Find("Heat Seeker mount").GetComponent<MountScript>().ammo_remaining);
     }
 

@@ -45,4 +45,46 @@ public abstract class SceneTest : IDisposable
         EngineHost.sceneObjects().Select(o => o.GetComponent<ShipScript>()).First(s => s != null && s.pilot == pilot);
 
     protected static ShipScript player => ship("Maniac");
+
+    // An enemy brought to a stop in front of the player, where the player's guns reach it.
+    protected static ShipScript enemyAhead(float distance)
+    {
+        ShipScript enemy = ship("Red 1");
+        enemy.ai_enabled = false;
+        enemy.setAfterBurner(false);
+        enemy.onThrottleEvent(-1);
+        enemy.onSteerEvent(Vector2.zero);
+        enemy.onRollEvent(0);
+        wait(1);
+        enemy.transform.position = new Vector3(0, 0, distance);
+        enemy.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        return enemy;
+    }
+
+    protected static void targetShip(string name)
+    {
+        for (int i = 0; i < 10 && (player.getTarget() == null || player.getTarget().GetComponent<ShipScript>().getPilotOrShipName() != name); i++)
+        {
+            tap("NextTarget");
+        }
+        Assert.Equal(name, player.getTarget().GetComponent<ShipScript>().getPilotOrShipName());
+    }
+
+    protected static void debugKill(string name)
+    {
+        targetShip(name);
+        tap("DebugKill");
+    }
+
+    // Kills the enemies of nav 1's two waves, then flies the autopilot to nav 2.
+    protected static void clearNav1AndAutopilot()
+    {
+        debugKill("Red 1");
+        debugKill("Red 2");
+        debugKill("Red 3");
+        Player.press("Autopilot", 1f);
+        wait(5.1f);
+    }
+
+    protected static MissionScript mission => GameObject.FindGameObjectWithTag("Mission").GetComponent<MissionScript>();
 }
