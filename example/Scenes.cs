@@ -114,14 +114,16 @@ public static class Scenes
         spinner.AddComponent<ForceAngularVelocity>().ang_velocity = new Vector3(0, 1, 0);
     }
 
-    static GameObject laserBolt()
+    static GameObject laserBolt() => gunBolt("LaserBolt", "Laser", 5, SightType.SIGHT_NORMAL, 120, 150, 5, 0.5f);
+
+    static GameObject gunBolt(string name, string weaponname, int energy, SightType sight, float velocity, int range, int damage, float refire)
     {
-        GameObject bolt = make("LaserBolt", null, "gun");
+        GameObject bolt = make(name, null, "gun");
         bolt.AddComponent<Rigidbody>();
         GunScript gun = body<GunScript>(bolt, 0.5f);
-        gun.energy = 5;
-        gun.sighttype = SightType.SIGHT_NORMAL;
-        weapon(bolt, "Laser", 120, 150, 5, 0.5f);
+        gun.energy = energy;
+        gun.sighttype = sight;
+        weapon(bolt, weaponname, velocity, range, damage, refire);
         return EngineHost.makePrefab(bolt);
     }
 
@@ -143,7 +145,7 @@ public static class Scenes
     class Prefabs
     {
         public GameObject laser = laserBolt();
-        public GameObject massdriver;
+        public GameObject massdriver = gunBolt("MassDriverBolt", "Mass Driver", 2, SightType.SIGHT_AMMO_BASED, 100, 120, 15, 0.4f);
         public GameObject seeker;
         public GameObject dumbfire;
         public GameObject decoy;
@@ -153,13 +155,6 @@ public static class Scenes
 
         public Prefabs()
         {
-            massdriver = make("MassDriverBolt", null, "gun");
-            massdriver.AddComponent<Rigidbody>();
-            GunScript gun = body<GunScript>(massdriver, 0.5f);
-            gun.energy = 2;
-            gun.sighttype = SightType.SIGHT_AMMO_BASED;
-            weapon(massdriver, "Mass Driver", 100, 120, 15, 0.4f);
-            EngineHost.makePrefab(massdriver);
             explosion = EngineHost.makePrefab(make("Explosion"));
             explosion.AddComponent<ParticleSystem>();
             seeker = missile("Heat Seeker", true, 2, 40);
