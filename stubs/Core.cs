@@ -22,8 +22,6 @@ namespace UnityEngine
             set { objectname = value; }
         }
 
-        public int GetInstanceID() => instanceid;
-
         public static void Destroy(Object obj) => EngineHost.destroyLater(obj, 0);
         public static void Destroy(Object obj, float t) => EngineHost.destroyLater(obj, t);
 
@@ -64,7 +62,6 @@ namespace UnityEngine
         internal bool inscene;
 
         public string tag = "Untagged";
-        public int layer;
         public Transform transform { get; private set; }
 
         public GameObject() : this("New Game Object") { }

@@ -262,8 +262,6 @@ namespace UnityEngine.InputSystem
             }
 
             public InputActionPhase phase { get; }
-            public bool started => phase == InputActionPhase.Started;
-            public bool performed => phase == InputActionPhase.Performed;
             public bool canceled => phase == InputActionPhase.Canceled;
 
             public T ReadValue<T>() where T : struct => value is T t ? t : default(T);

@@ -8,9 +8,7 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force,
         Acceleration,
-        Impulse,
         VelocityChange
     }
 
@@ -18,7 +16,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public Vector3 angularVelocity;
-        public float mass = 1;
 
         public Quaternion rotation => transform.rotation;
 
@@ -34,16 +31,7 @@ namespace UnityEngine
             angularVelocity += change(torque, mode);
         }
 
-        Vector3 change(Vector3 v, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: return v * (Time.fixedDeltaTime / mass);
-                case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
-                case ForceMode.Impulse: return v / mass;
-                default: return v;
-            }
-        }
+        static Vector3 change(Vector3 v, ForceMode mode) => mode == ForceMode.Acceleration ? v * Time.fixedDeltaTime : v;
 
         internal void integrate(float dt)
         {
@@ -116,9 +104,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public Vector3 normal;
-        public float distance;
 
         public Transform transform => collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform;
     }
@@ -162,7 +148,7 @@ namespace UnityEngine
                     best = t;
                     Vector3 center = origin + dir * t;
                     Vector3 normal = (center - c.transform.position).normalized;
-                    hitInfo = new RaycastHit { collider = c, distance = t, normal = normal, point = c.transform.position + normal * c.worldRadius };
+                    hitInfo = new RaycastHit { collider = c, normal = normal };
                 }
             }
             return best < float.MaxValue;
