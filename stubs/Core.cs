@@ -140,13 +140,8 @@ namespace UnityEngine
             get { return gameobject.name; }
             set { gameobject.name = value; }
         }
-        public string tag
-        {
-            get { return gameobject.tag; }
-            set { gameobject.tag = value; }
-        }
+        public string tag => gameobject.tag;
 
-        public bool CompareTag(string t) => gameobject.tag == t;
         public T GetComponent<T>() => gameobject.GetComponent<T>();
         public T[] GetComponents<T>() => gameobject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>() => gameobject.GetComponentsInChildren<T>();
@@ -213,8 +208,6 @@ namespace UnityEngine
             get { return parenttransform; }
             set { SetParent(value, true); }
         }
-
-        public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
