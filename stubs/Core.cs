@@ -175,7 +175,7 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        Vector3 lossyScale => parenttransform == null ? localScale : Vector3.Scale(parenttransform.lossyScale, localScale);
+        internal Vector3 lossyScale => parenttransform == null ? localScale : Vector3.Scale(parenttransform.lossyScale, localScale);
 
         public Vector3 position
         {

@@ -77,11 +77,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 s = transform.localScale;
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                {
-                    s = Vector3.Scale(s, t.localScale);
-                }
+                Vector3 s = transform.lossyScale;
                 return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
             }
         }
@@ -168,6 +164,7 @@ namespace UnityEngine
             }
 
             Collider[] all = colliders().ToArray();
+            Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
             HashSet<(int, int)> now = new HashSet<(int, int)>();
             List<Action> messages = new List<Action>();
             for (int i = 0; i < all.Length; i++)
@@ -176,9 +173,8 @@ namespace UnityEngine
                 {
                     Collider a = all[i];
                     Collider b = all[j];
-                    Rigidbody ra = a.attachedRigidbody;
-                    Rigidbody rb = b.attachedRigidbody;
-                    if (a.gameObject == b.gameObject || ra == rb || ignored.Contains(key(a, b)))
+                    (int, int) pair = key(a, b);
+                    if (a.gameObject == b.gameObject || bodies[i] == bodies[j] || ignored.Contains(pair))
                     {
                         continue;
                     }
@@ -188,8 +184,8 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    now.Add(key(a, b));
-                    if (touching.Contains(key(a, b)))
+                    now.Add(pair);
+                    if (touching.Contains(pair))
                     {
                         continue;
                     }
