@@ -72,6 +72,10 @@ public class MissileScript : MonoBehaviour
         if (Random.value > spoof_probability)
         {
             is_spoofed = true;
+            if (target != null && target.GetComponent<ShipScript>() != null)
+            {
+                target.GetComponent<ShipScript>().decreaseLockCount();
+            }
             this.target = newdecoy;
             return true;
         }

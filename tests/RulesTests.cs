@@ -98,6 +98,13 @@ public class RulesTests : SceneTest
         Random.InitState(2);
         enemy.onFireMissileEvent();
         Assert.True(player.isSomeoneLockedOnMe());
+
+        wait(1.2f);
+        Random.InitState(2);
+        tap("Decoy");
+        wait(10);
+        Assert.Equal(0, count("Heat Seeker(Clone)"));
+        Assert.False(named("leftlockimage").activeSelf);
     }
 
     [Fact]
