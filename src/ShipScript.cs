@@ -1245,14 +1245,14 @@ public class ShipScript : MonoBehaviour
 
     private void updateMissileLockState()
     {
-        if (missile_lock_state == MissileLockState.LOCKED || missile_lock_state == MissileLockState.NOT_LOCKING)
-        {
-            return;
-        }
-
         if (target == null)
         {
             resetMissileLockState();
+        }
+
+        if (missile_lock_state == MissileLockState.LOCKED || missile_lock_state == MissileLockState.NOT_LOCKING)
+        {
+            return;
         }
 
         var mount = missilemounts[missilemountindex_current];

@@ -62,7 +62,7 @@ public class RulesTests : SceneTest
     }
 
     [Fact]
-    public void aNewTargetRestartsTheLockAndADumbfireMissileNeedsNone()
+    public void aNewTargetRestartsTheLockALostOneDropsItAndADumbfireMissileNeedsNone()
     {
         enemyAhead(200);
         targetShip("Red 1");
@@ -74,10 +74,20 @@ public class RulesTests : SceneTest
         tap("FireMissile");
         Assert.Equal(1, count("Dumbfire(Clone)"));
         tap("NextMissile");
-        player.transform.Find("Heat Seeker mount").GetComponent<MountScript>().ammo_remaining = 0;
+        MountScript seeker = player.transform.Find("Heat Seeker mount").GetComponent<MountScript>();
+        seeker.ammo_remaining = 0;
         wait(2.1f);
         tap("FireMissile");
         Assert.Equal(0, count("Heat Seeker(Clone)"));
+
+        seeker.ammo_remaining = 1;
+        targetShip("Red 1");
+        wait(2.1f);
+        tap("DebugKill");
+        wait(0.1f);
+        tap("FireMissile");
+        Assert.Equal(0, count("Heat Seeker(Clone)"));
+        Assert.Equal(1, seeker.ammo_remaining);
     }
 
     [Fact]
