@@ -274,7 +274,7 @@ public static class Scenes
     {
         Prefabs p = new Prefabs();
 
-        // the player's wing, at the scene's root
+        // the player's wing, moved below into nav 1's first wave, where the mission puts it at every nav
         GameObject wing = make("Alpha Wing", null, "Wing");
         ShipScript player = ship("Arrow", "Maniac", wing.transform, Vector3.zero, Alignment.ALIGN_FRIENDLY, p);
         player.isPlayer = true;
@@ -290,6 +290,7 @@ public static class Scenes
         GameObject missionobject = make("Mission", null, "Mission");
         GameObject nav1 = navpoint("Nav 1", missionobject, Vector3.zero);
         GameObject wave1 = make("Wave 1", nav1.transform, "Wave");
+        wing.transform.parent = wave1.transform;
         ship("Dralthi", "Red 1", wave1.transform, new Vector3(0, 10, 250), Alignment.ALIGN_ENEMY, p).transform.rotation = Quaternion.AngleAxis(180, Vector3.up);
         wave1.AddComponent<WaveScript>();
         GameObject wave2 = make("Wave 2", nav1.transform, "Wave");

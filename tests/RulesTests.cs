@@ -130,6 +130,8 @@ public class RulesTests : SceneTest
         spirit.applydamange(side(spirit, -spirit.transform.forward), 1, player.gameObject);
         wait(0.1f);
         Assert.Equal("<color=#00FF00>[Spirit] Watch your fire!</color>", text("commstext"));
+        spirit.applydamange(side(spirit, -spirit.transform.forward), 140, player.gameObject);
+        Assert.Equal(Alignment.ALIGN_ENEMY, spirit.alignment);
     }
 
     [Fact]
