@@ -1245,7 +1245,7 @@ public class ShipScript : MonoBehaviour
 
     private void updateMissileLockState()
     {
-        if (target == null)
+        if (target == null && missile_lock_state != MissileLockState.NOT_LOCKING)
         {
             resetMissileLockState();
         }
