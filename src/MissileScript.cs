@@ -69,7 +69,7 @@ public class MissileScript : MonoBehaviour
             return false;
         }
         
-        if (Random.value > spoof_probability)
+        if (Random.value < spoof_probability)
         {
             is_spoofed = true;
             if (target != null && target.GetComponent<ShipScript>() != null)

@@ -107,7 +107,7 @@ public class MissionJobsTests : SceneTest
     [Fact]
     public void decoysAreDroppedUntilNoneAreLeftSpoofAMissileAndExpire()
     {
-        UnityEngine.Random.InitState(2);
+        UnityEngine.Random.InitState(3);
         ShipScript enemy = enemyAhead(30);
         tap("Decoy");
         Assert.Equal("Decoys: 2", text("decoytext"));

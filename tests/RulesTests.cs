@@ -96,7 +96,7 @@ public class RulesTests : SceneTest
         ShipScript enemy = enemyAhead(30);
         tap("Decoy");
         wait(2.1f);
-        Random.InitState(3);
+        Random.InitState(2); // draws 0.77, above the seeker's spoof chance of 0.3
         enemy.onFireMissileEvent();
         Assert.True(player.isSomeoneLockedOnMe());
         wait(1);
@@ -105,12 +105,12 @@ public class RulesTests : SceneTest
         enemy.transform.position = new Vector3(0, 0, 100);
         tap("Decoy");
         wait(2.1f);
-        Random.InitState(2);
+        Random.InitState(3);
         enemy.onFireMissileEvent();
         Assert.True(player.isSomeoneLockedOnMe());
 
         wait(1.2f);
-        Random.InitState(2);
+        Random.InitState(3); // draws 0.29, below it
         tap("Decoy");
         wait(10);
         Assert.Equal(0, count("Heat Seeker(Clone)"));
