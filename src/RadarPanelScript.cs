@@ -105,6 +105,11 @@ public class RadarPanelScript : MonoBehaviour
             pip.SetActive(false);
         }
 
+        if (playerobj == null)
+        {
+            return;
+        }
+
 
         int nextpip = 0;
 
