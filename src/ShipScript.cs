@@ -602,7 +602,7 @@ public class ShipScript : MonoBehaviour
         explosion.transform.position = transform.position;
 
 
-        if (alignment == Alignment.ALIGN_FRIENDLY && !isPlayer)
+        if (alignment == Alignment.ALIGN_FRIENDLY && !isPlayer && musicmanager != null)
         {
             musicmanager.onFriendlyDied();
         }
