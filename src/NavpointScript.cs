@@ -77,7 +77,7 @@ public class NavpointScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(waves[currentwave].GetComponent<WaveScript>().isComplete())
+        if(currentwave < waves.Count && waves[currentwave].GetComponent<WaveScript>().isComplete())
         {
             startNextWave();
         }

@@ -203,6 +203,10 @@ public class RulesTests : SceneTest
         Assert.True(mission.canAutoPilot());
         tap("NextNav");
         Assert.False(mission.canAutoPilot());
+
+        NavpointScript nowaves = new GameObject("Nav 3").AddComponent<NavpointScript>();
+        wait(0.1f);
+        Assert.False(nowaves.isComplete());
     }
 
     [Fact]
