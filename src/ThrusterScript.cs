@@ -20,6 +20,7 @@ public class ThrusterScript : MonoBehaviour
         ParticleSystem ps = GetComponent<ParticleSystem>();
         ParticleSystem.MinMaxCurve curve = new ParticleSystem.MinMaxCurve(default_thruster_size * thurst_percentage);
         ParticleSystem.MainModule mm = ps.main;
+        mm.startSize = curve;
         mm.startLifetime = new ParticleSystem.MinMaxCurve(default_thruster_lifetime * thurst_percentage);
     }
 }

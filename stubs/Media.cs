@@ -101,6 +101,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         ParticleSystem.MinMaxCurve lifetime = new ParticleSystem.MinMaxCurve(5);
+        ParticleSystem.MinMaxCurve size = new ParticleSystem.MinMaxCurve(1);
 
         public MainModule main => new MainModule(this);
 
@@ -121,6 +122,12 @@ namespace UnityEngine
             {
                 get { return system.lifetime; }
                 set { system.lifetime = value; }
+            }
+
+            public MinMaxCurve startSize
+            {
+                get { return system.size; }
+                set { system.size = value; }
             }
         }
     }
