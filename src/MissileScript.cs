@@ -225,6 +225,7 @@ public class MissileScript : MonoBehaviour
 
         // Determine the yaw that must be applid.
         Vector3 project_onto_yaw_plane = desiredvelocityvec - (this.transform.up * Vector3.Dot(desiredvelocityvec,this.transform.up));
+        project_onto_yaw_plane.Normalize();
 
         float direction = 1.0f;
         if (Vector3.Dot(project_onto_yaw_plane, -this.transform.right) <= 0.0f)
@@ -237,6 +238,7 @@ public class MissileScript : MonoBehaviour
 
         // Determine the pitch that must be applied.
         Vector3 project_onto_pitch_plane = desiredvelocityvec -(-this.transform.right * Vector3.Dot(desiredvelocityvec, -this.transform.right));
+        project_onto_pitch_plane.Normalize();
        
         direction = -1.0f;
         if (Vector3.Dot(project_onto_pitch_plane, this.transform.up) <= 0.0f)

@@ -1706,6 +1706,7 @@ public class ShipScript : MonoBehaviour
         //YAW - left and right
         {
             var desiredpathvector = desiredvelocityvec - transform.up * Vector3.Dot(desiredvelocityvec, transform.up);
+            desiredpathvector.Normalize();
             var right = -transform.right;
             var mydot = Vector3.Dot(desiredpathvector, right);
 
@@ -1726,6 +1727,7 @@ public class ShipScript : MonoBehaviour
         //PITCH - Up and down
         {
             var desiredpathvector = desiredvelocityvec - -transform.right * Vector3.Dot(desiredvelocityvec, -transform.right);
+            desiredpathvector.Normalize();
             var up = transform.up;
 
             float direction = -1;
