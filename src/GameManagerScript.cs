@@ -523,7 +523,7 @@ public class GameManagerScript : MonoBehaviour
 
     public void onAutopilotEvent(InputAction.CallbackContext obj)
     {
-        if (mission.canAutoPilot() == false)
+        if (obj.canceled || obj.phase == InputActionPhase.Started || mission.canAutoPilot() == false)
         {
             return;
         }
