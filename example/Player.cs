@@ -46,16 +46,13 @@ public static class Player
         return "commands: press ACTION [x [y]], release ACTION, click OBJECT METHOD, wait SECONDS, show";
     }
 
-    public static string press(string action, object value)
-    {
-        string result = send(action, new InputAction.CallbackContext(InputActionPhase.Started, value));
-        return result.Length > 0 ? result : send(action, new InputAction.CallbackContext(InputActionPhase.Performed, value));
-    }
+    public static string press(string action, object value) => send(action,
+        new InputAction.CallbackContext(InputActionPhase.Started, value), new InputAction.CallbackContext(InputActionPhase.Performed, value));
 
     public static string release(string action) => send(action, new InputAction.CallbackContext(InputActionPhase.Canceled, null));
 
-    // The callback goes to on<ACTION>Event of each behaviour on the object with the PlayerInput, while it is enabled.
-    static string send(string action, InputAction.CallbackContext context)
+    // The callbacks go, in one frame, to on<ACTION>Event of each behaviour on the object with the PlayerInput, while it is enabled.
+    static string send(string action, params InputAction.CallbackContext[] contexts)
     {
         PlayerInput input = EngineHost.sceneObjects().Select(o => o.GetComponent<PlayerInput>()).FirstOrDefault(p => p != null);
         if (input == null || !input.enabled || !input.gameObject.activeInHierarchy)
@@ -67,7 +64,10 @@ public static class Player
         {
             return "no handler for " + action;
         }
-        EngineHost.sendMessage(input.gameObject, method, context);
+        foreach (InputAction.CallbackContext context in contexts.TakeWhile(c => input.enabled))
+        {
+            EngineHost.sendMessage(input.gameObject, method, context);
+        }
         frame();
         return "";
     }
