@@ -579,7 +579,7 @@ public class ShipScript : MonoBehaviour
     public void setAfterBurner(bool on)
     {
         AudioSource audiosource = GetComponent<AudioSource>();
-        if (on)
+        if (on && afterburner_fuel_current > 0)
         {
             audiosource.Play();
             afterburning = true;
@@ -1109,6 +1109,10 @@ public class ShipScript : MonoBehaviour
         if (afterburning)
         {
             afterburner_fuel_current = Mathf.Max(0, afterburner_fuel_current - 1.0f * Time.deltaTime);
+            if (afterburner_fuel_current == 0)
+            {
+                setAfterBurner(false);
+            }
         }
 
 
