@@ -581,7 +581,10 @@ public class ShipScript : MonoBehaviour
         AudioSource audiosource = GetComponent<AudioSource>();
         if (on && afterburner_fuel_current > 0)
         {
-            audiosource.Play();
+            if (!afterburning)
+            {
+                audiosource.Play();
+            }
             afterburning = true;
         }
         else
