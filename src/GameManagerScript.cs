@@ -91,8 +91,8 @@ public class GameManagerScript : MonoBehaviour
 
      
 
-        GameObject cameraobj = GameObject.FindGameObjectWithTag("musicmanager");
-        musicmanager = cameraobj.GetComponent<MusicManagerScript>();
+        GameObject musicmanagerobj = GameObject.FindGameObjectWithTag("musicmanager");
+        musicmanager = musicmanagerobj.GetComponent<MusicManagerScript>();
 
     }
 
