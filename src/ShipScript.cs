@@ -164,7 +164,7 @@ public class ShipScript : MonoBehaviour
 
     public float getEnergyPercent()
     {
-        return ((float)current_energy) / ((float)energy_max);
+        return current_energy / energy_max;
     }
 
     public GameObject getTarget()
@@ -334,7 +334,7 @@ public class ShipScript : MonoBehaviour
             return;
         }
 
-        GameObject fx = Instantiate(capship_shield_effect) as GameObject;
+        GameObject fx = Instantiate(capship_shield_effect);
 
         fx.transform.position = collsion.contacts[0].point;
         Quaternion rot = Quaternion.AngleAxis(0, collsion.contacts[0].normal);
@@ -377,7 +377,7 @@ public class ShipScript : MonoBehaviour
     {
         if (decoy_current > 0)
         {
-            GameObject decoy = Instantiate(decoyprefab) as GameObject;
+            GameObject decoy = Instantiate(decoyprefab);
 
             decoy.transform.position = transform.position;
             decoy_current--;
@@ -641,7 +641,7 @@ public class ShipScript : MonoBehaviour
         {
             if (eject_prefab != null)
             {
-                GameObject ejectobject = Instantiate(eject_prefab) as GameObject;
+                GameObject ejectobject = Instantiate(eject_prefab);
 
                 ejectobject.transform.position = transform.position;
                 ejectobject.GetComponent<Rigidbody>().AddForce(transform.up * 15.0f, ForceMode.VelocityChange);
@@ -664,7 +664,7 @@ public class ShipScript : MonoBehaviour
 
     private GameObject createWeapon(GameObject weapon_prefab, Transform child)
     {
-        GameObject lasercopy = Instantiate(weapon_prefab) as GameObject;
+        GameObject lasercopy = Instantiate(weapon_prefab);
 
         lasercopy.transform.rotation = child.rotation;
 
@@ -920,9 +920,9 @@ public class ShipScript : MonoBehaviour
 
         Rigidbody rb = GetComponent<Rigidbody>();
 
-        var circumvectorspd = rb.velocity;
+        var velocity = rb.velocity;
 
-        var goal = transform.forward * set_speed - circumvectorspd;
+        var goal = transform.forward * set_speed - velocity;
 
         goal /= Time.fixedDeltaTime;
 
@@ -1140,19 +1140,19 @@ public class ShipScript : MonoBehaviour
                 {
 
                     var gunrange = getCurrentGunRange() * 0.33f;
-                    Vector3 taget;
+                    Vector3 desiredvelocity;
                     if (Vector3.Distance(target.transform.position, transform.position) <= gunrange)
                     {
-                        taget = target.transform.position - transform.position;
-                        taget.Normalize();
-                        taget *= 0.05f * velocity_max;
+                        desiredvelocity = target.transform.position - transform.position;
+                        desiredvelocity.Normalize();
+                        desiredvelocity *= 0.05f * velocity_max;
                     }
                     else
                     {
-                        taget = target.transform.position - transform.position;
+                        desiredvelocity = target.transform.position - transform.position;
                     }
 
-                    ai_setDesiredVelocityVector(taget);
+                    ai_setDesiredVelocityVector(desiredvelocity);
                     ai_setDesiredUpVector(transform.up);
                 }
             }
@@ -1212,9 +1212,7 @@ public class ShipScript : MonoBehaviour
     {
         var healths = getShipHealthPercentages();
 
-        bool ok = getCorePercentage() < 0.25 && (healths.shieldfront < 0.75 || healths.shieldrear < 0.75);
-
-        return ok;
+        return getCorePercentage() < 0.25 && (healths.shieldfront < 0.75 || healths.shieldrear < 0.75);
     }
 
     public WeaponDisplayInfo getCurrentMissileDisplayInfo()
@@ -1241,7 +1239,7 @@ public class ShipScript : MonoBehaviour
             displayinfo.ammo_remaining = mountscript.ammo_remaining;
             displayinfo.icon = weaponscript.sprite;
             displayinfo.name = weaponscript.weaponname;
-            displayinfo.lock_required = (missilescript.locktime_sec > 0.0f) ? true : false;
+            displayinfo.lock_required = missilescript.locktime_sec > 0.0f;
             displayinfo.reticlesprite = missilescript.locksprite;
         }
 
@@ -1724,9 +1722,9 @@ public class ShipScript : MonoBehaviour
             }
 
             var angle = Mathf.Acos(Vector3.Dot(desiredpathvector, transform.forward));
-            float rad = 57.29578f * angle;
+            float degrees = Mathf.Rad2Deg * angle;
 
-            float final = Mathf.Min(rad, yaw) * direction;
+            float final = Mathf.Min(degrees, yaw) * direction;
 
             steering_input.x = -(final / yaw);
         }
@@ -1745,9 +1743,9 @@ public class ShipScript : MonoBehaviour
             }
 
             var angle = Mathf.Acos(Vector3.Dot(desiredpathvector, transform.forward));
-            float rad = 57.29578f * angle;
+            float degrees = Mathf.Rad2Deg * angle;
 
-            float final = Mathf.Min(rad, pitch) * direction;
+            float final = Mathf.Min(degrees, pitch) * direction;
 
             steering_input.y = final / pitch;
         }
@@ -1766,9 +1764,9 @@ public class ShipScript : MonoBehaviour
         }
 
         var angle = Mathf.Acos(Vector3.Dot(desiredpathvector, transform.up));
-        float rad = 57.29578f * angle;
+        float degrees = Mathf.Rad2Deg * angle;
 
-        float final = Mathf.Min(rad, roll) * direction;
+        float final = Mathf.Min(degrees, roll) * direction;
 
         roll_input = -final / roll;
     }
