@@ -135,11 +135,7 @@ public class MissileScript : MonoBehaviour
         float x_speed = pitchspeed * steering_input.y;
         float y_speed = yawspeed * steering_input.x;
 
-        float world_z_speed = z_speed;
-        float world_x_speed = x_speed;
-        float world_y_speed = y_speed;
-
-        rb.angularVelocity = (this.transform.right * world_x_speed) + ((this.transform.up * world_y_speed)) + (this.transform.forward * world_z_speed);
+        rb.angularVelocity = (this.transform.right * x_speed) + ((this.transform.up * y_speed)) + (this.transform.forward * z_speed);
     }
 
 
