@@ -35,7 +35,7 @@ public class ComponentScript : MonoBehaviour
 
     public float getHealthPercentage()
     {
-        return ((float)currenthitpoints) / ((float)hitpoints);
+        return ((float)currenthitpoints) / hitpoints;
     }
 
     public void applydamange(Vector3 location, int damageamonunt, GameObject firedby)

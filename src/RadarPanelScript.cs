@@ -134,8 +134,8 @@ public class RadarPanelScript : MonoBehaviour
                 // in Front of the Player
                 if (Vector3.Dot(delta, playerobj.transform.forward) >= 0.0)
                 {
-                    vecpos.x = (float)(dotvec.x * forwardradius);
-                    vecpos.y = (float)(dotvec.y * forwardradius);
+                    vecpos.x = dotvec.x * forwardradius;
+                    vecpos.y = dotvec.y * forwardradius;
                 }
                 else
                 {
