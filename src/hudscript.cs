@@ -96,40 +96,25 @@ public class hudscript : MonoBehaviour
 
         show_damage_menu = false;
 
-        GameObject vo = transform.Find("Video Player").gameObject;
-        videoobject = vo;
-        videoplayer = vo.GetComponent<VideoPlayer>();
-        GameObject dto = transform.Find("damagetext").gameObject;
-        damagetext = dto.GetComponent<TextMeshProUGUI>();
-        GameObject cmto = transform.Find("commsmenutext").gameObject;
-        comm_menutext = cmto.GetComponent<TextMeshProUGUI>();
-        GameObject cto = transform.Find("commstext").gameObject;
-        comm_text = cto.GetComponent<TextMeshProUGUI>();
+        videoobject = transform.Find("Video Player").gameObject;
+        videoplayer = videoobject.GetComponent<VideoPlayer>();
+        damagetext = transform.Find("damagetext").GetComponent<TextMeshProUGUI>();
+        comm_menutext = transform.Find("commsmenutext").GetComponent<TextMeshProUGUI>();
+        comm_text = transform.Find("commstext").GetComponent<TextMeshProUGUI>();
         comm_text.text = "";
-        GameObject mo = GameObject.FindGameObjectWithTag("Mission");
-        mission = mo.GetComponent<MissionScript>();
-        GameObject guno = transform.Find("guntext").gameObject;
-        guntext = guno.GetComponent<TextMeshProUGUI>();
-        GameObject sto = transform.Find("speedsettext").gameObject;
-        velocityset_text = sto.GetComponent<TextMeshProUGUI>();
-        GameObject ato = transform.Find("speedacttualtext").gameObject;
-        velocityactual_text = ato.GetComponent<TextMeshProUGUI>();
-        GameObject mtto = transform.Find("missiletext").gameObject;
-        missiletext = mtto.GetComponent<TextMeshProUGUI>();
-        GameObject dtto = transform.Find("decoytext").gameObject;
-        decoytext = dtto.GetComponent<TextMeshProUGUI>();
-        GameObject tto = transform.Find("timertext").gameObject;
-        timertext = tto.GetComponent<TextMeshProUGUI>();
-        GameObject tgto = transform.Find("targettext").gameObject;
-        targettext = tgto.GetComponent<TextMeshProUGUI>();
-        GameObject ntto = transform.Find("nextnavtext").gameObject;
-        nextnav_text = ntto.GetComponent<TextMeshProUGUI>();
+        mission = GameObject.FindGameObjectWithTag("Mission").GetComponent<MissionScript>();
+        guntext = transform.Find("guntext").GetComponent<TextMeshProUGUI>();
+        velocityset_text = transform.Find("speedsettext").GetComponent<TextMeshProUGUI>();
+        velocityactual_text = transform.Find("speedacttualtext").GetComponent<TextMeshProUGUI>();
+        missiletext = transform.Find("missiletext").GetComponent<TextMeshProUGUI>();
+        decoytext = transform.Find("decoytext").GetComponent<TextMeshProUGUI>();
+        timertext = transform.Find("timertext").GetComponent<TextMeshProUGUI>();
+        targettext = transform.Find("targettext").GetComponent<TextMeshProUGUI>();
+        nextnav_text = transform.Find("nextnavtext").GetComponent<TextMeshProUGUI>();
         targetshippanel = transform.Find("targetshippanel").gameObject;
         playershippanel = transform.Find("playershippanel").gameObject;
-        GameObject egge = transform.Find("energygaugeimg").gameObject;
-        energygaugeimage = egge.GetComponent<UnityEngine.UI.Image>();
-        GameObject abgge = transform.Find("afterburnergaugeimg").gameObject;
-        afterburnergaugeimage = abgge.GetComponent<UnityEngine.UI.Image>();
+        energygaugeimage = transform.Find("energygaugeimg").GetComponent<UnityEngine.UI.Image>();
+        afterburnergaugeimage = transform.Find("afterburnergaugeimg").GetComponent<UnityEngine.UI.Image>();
         targetrectimage = transform.Find("targetrectimage").gameObject;
         autopilotimage = transform.Find("autopilotimage").gameObject;
         autopilotimage.SetActive(false);
@@ -326,8 +311,7 @@ public class hudscript : MonoBehaviour
         updateComms();
 
         //'X' lock indicator
-        bool is_anyone_locked_on_player = false;
-        is_anyone_locked_on_player = playerscript.isSomeoneLockedOnMe();
+        bool is_anyone_locked_on_player = playerscript.isSomeoneLockedOnMe();
         leftlockimage.SetActive(is_anyone_locked_on_player);
         rightlockimage.SetActive(is_anyone_locked_on_player);
 
