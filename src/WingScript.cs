@@ -22,8 +22,8 @@ public class WingScript : MonoBehaviour
         if (this.transform.childCount == 0)
             return;
 
-        GameObject parentgameobject = this.gameObject.transform.GetChild(0).gameObject;
-        if (parentgameobject == null)
+        GameObject leadergameobject = this.gameObject.transform.GetChild(0).gameObject;
+        if (leadergameobject == null)
             return;
 
         for (int i=1; i<this.transform.childCount;i++)
@@ -32,15 +32,15 @@ public class WingScript : MonoBehaviour
 
 
             Vector3 formationposition = formation.positions[i];
-            Vector3 neworientation = parentgameobject.transform.position + 
-                                        (parentgameobject.transform.forward * formationposition.z) +
-                                        (parentgameobject.transform.right * formationposition.x) +
-                                        (parentgameobject.transform.up * formationposition.y);
+            Vector3 newposition = leadergameobject.transform.position + 
+                                        (leadergameobject.transform.forward * formationposition.z) +
+                                        (leadergameobject.transform.right * formationposition.x) +
+                                        (leadergameobject.transform.up * formationposition.y);
 
             float vellead = 0.0f;
-            neworientation = neworientation + (parentgameobject.transform.forward * vellead * parentgameobject.GetComponent<ShipScript>().getActualVelocity());
+            newposition = newposition + (leadergameobject.transform.forward * vellead * leadergameobject.GetComponent<ShipScript>().getActualVelocity());
 
-            childshipscript.setFormationGoal(neworientation, parentgameobject.transform.up);
+            childshipscript.setFormationGoal(newposition, leadergameobject.transform.up);
         }
     }
 
@@ -49,8 +49,8 @@ public class WingScript : MonoBehaviour
         if (this.transform.childCount == 0)
             return;
 
-        GameObject parentgameobject = this.gameObject.transform.GetChild(0).gameObject;
-        if (parentgameobject == null)
+        GameObject leadergameobject = this.gameObject.transform.GetChild(0).gameObject;
+        if (leadergameobject == null)
             return;
 
         for (int i = 1; i < this.transform.childCount; i++)
@@ -59,11 +59,11 @@ public class WingScript : MonoBehaviour
 
 
             Vector3 formationposition = formation.positions[i];
-            Vector3 neworientation = parentgameobject.transform.position +
-                                        (parentgameobject.transform.forward * formationposition.z) +
-                                        (parentgameobject.transform.right * formationposition.x) +
-                                        (parentgameobject.transform.up * formationposition.y);
-            childshipscript.transform.position = neworientation;
+            Vector3 newposition = leadergameobject.transform.position +
+                                        (leadergameobject.transform.forward * formationposition.z) +
+                                        (leadergameobject.transform.right * formationposition.x) +
+                                        (leadergameobject.transform.up * formationposition.y);
+            childshipscript.transform.position = newposition;
         
         }
     }
